@@ -1,0 +1,44 @@
+using Pathfinding;
+using UnityEngine;
+
+/// <summary>
+/// Runs the death step once, when health reaches zero or below, by setting isDead so later frames
+/// skip it.
+/// </summary>
+public class EnemyDeath : MonoBehaviour
+{
+    #region Variables
+    public EnemyStats stats;
+    public AIPath aiPath;
+    public GameObject contactDamage;
+    public BoxCollider2D collider;
+    public GameObject healthBar;
+    #endregion
+
+    #region OnEnable
+    private void OnEnable()
+    {
+        healthBar = GameObject.Find("BossHealthBar");
+    }
+    #endregion
+
+    // Enemy check if hp is 0
+    #region Update
+    private void Update()
+    {
+        if (stats.health <= 0 && stats.isDead == false)
+        {
+            stats.isDead = true;
+            aiPath.enabled = false;
+            contactDamage.SetActive(false);
+            // Hides the object found as "BossHealthBar", so any enemy carrying this script hides
+            // that same bar.
+            healthBar.SetActive(false);
+            // Clamps overkill so health never stays negative.
+            stats.health = 0;
+
+            Debug.Log(gameObject.name + " is Dead!");
+        }
+    }
+    #endregion
+}
