@@ -50,7 +50,7 @@ public class EnemyInvincibility : MonoBehaviour
             // Switched off again each frame, so the collider stays off for the whole window.
             collider.enabled = false;
             stats.elapsedInvTime += Time.deltaTime;
-            if (stats.elapsedInvTime > stats.invTime)
+            if (stats.elapsedInvTime >= stats.invTime)
             {
                 collider.enabled = true;
                 stats.isInvincible = false;

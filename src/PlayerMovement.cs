@@ -36,7 +36,7 @@ public class PlayerMovement : MonoBehaviour
         }
 
         // Player Dash Input
-        if (Input.GetKeyDown(KeyCode.Space) && stats.readyToEvade == true && stats.isPerformingHeavyAttack == false && stats.isInteracting == false && isRunning)
+        if (Input.GetKeyDown(KeyCode.Space) && stats.readyToEvade == true && stats.isPerformingHeavyAttack == false && stats.isInteracting == false && isMoving && isRunning)
         {
             StartCoroutine(Evade());
         }
