@@ -136,21 +136,8 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool awoken, started;
-        bool isEnabled = true;
 
-        public bool enabled
-        {
-            get => isEnabled;
-            set
-            {
-                bool wake = value && !isEnabled && awoken && gameObject.activeInHierarchy;
-                isEnabled = value;
-                if (wake)
-                {
-                    Host.Send(this, "OnEnable");
-                }
-            }
-        }
+        public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour : Behaviour
@@ -227,7 +214,7 @@ namespace UnityEngine
             siblings.Add(this);
         }
 
-        internal Vector3 size(Vector2 box) => Scale(new Vector3(box.x, box.y, 0), lossyScale, (a, b) => Math.Abs(a * b));
+        internal Vector3 BoxSize(Vector2 box) => Scale(new Vector3(box.x, box.y, 0), lossyScale, (a, b) => Math.Abs(a * b));
 
         static Vector3 Scale(Vector3 a, Vector3 b, Func<float, float, float> op) => new Vector3(op(a.x, b.x), op(a.y, b.y), op(a.z, b.z));
 

@@ -33,9 +33,10 @@ public class JobTests : Play
     public void Evade()
     {
         GameObject hitbox = Player.transform.Find("Hitbox").gameObject;
+        // Released with the press: the dash keeps the last direction.
         Run(5, KeyCode.D);
-        Run(1, KeyCode.D, KeyCode.Space);
-        Run(1, KeyCode.D);
+        Run(1, KeyCode.Space);
+        Run(1);
         Assert.True(Stats.isEvading);
         Assert.False(hitbox.activeSelf);
         Assert.InRange(Body.linearVelocity.x, 7, 8);
@@ -87,7 +88,8 @@ public class JobTests : Play
         Assert.Equal(130, Boss.health);
         Run(30);
         LightAttack();
-        Assert.Equal(125, Boss.health);
+        LightAttack();
+        Assert.Equal(120, Boss.health);
     }
 
     [Fact]
