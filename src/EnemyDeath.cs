@@ -31,9 +31,11 @@ public class EnemyDeath : MonoBehaviour
             stats.isDead = true;
             aiPath.enabled = false;
             contactDamage.SetActive(false);
-            // Hides the object found as "BossHealthBar", so any enemy carrying this script hides
-            // that same bar.
-            healthBar.SetActive(false);
+            // Hides the boss bar only when it shows this enemy, and only when one was found.
+            if (healthBar != null && healthBar.GetComponent<BossHealthBar>().boss == gameObject)
+            {
+                healthBar.SetActive(false);
+            }
             // Clamps overkill so health never stays negative.
             stats.health = 0;
 

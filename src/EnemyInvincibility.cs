@@ -25,9 +25,10 @@ public class EnemyInvincibility : MonoBehaviour
     private void Update()
     {
         // Any health change starts the window, whether it is damage or a rise; a second change
-        // during the window starts another coroutine alongside the first.
+        // during the window starts it afresh.
         if (healthChecker != stats.health)
         {
+            StopAllCoroutines();
             StartCoroutine(IFrames());
             healthChecker = stats.health;
         }

@@ -25,9 +25,10 @@ public class PlayerInvincibility : MonoBehaviour
     private void Update()
     {
         // Any health change, rise or fall, starts a window; one change during a running window
-        // starts another coroutine alongside it.
+        // starts it afresh.
         if (healthChecker != stats.currentHealth)
         {
+            StopAllCoroutines();
             StartCoroutine(IFrames());
             healthChecker = stats.currentHealth;
         }
@@ -51,7 +52,8 @@ public class PlayerInvincibility : MonoBehaviour
             stats.elapsedInvTime += Time.deltaTime;
             if (stats.elapsedInvTime > stats.invTime)
             {
-                collider.enabled = true;
+                // A dead player's hitbox stays off.
+                collider.enabled = stats.isDead == false;
                 stats.isInvincible = false;
                 break;
             }

@@ -212,13 +212,12 @@ public class PlayerMovement : MonoBehaviour
         {
             isMoving = true;
 
-            // This can override the running state set in Movement for the animator, since it
-            // checks Shift directly.
-            if (Input.GetKey(KeyCode.LeftShift))
+            // Shift runs only in town; outside town it walks, as Movement sets it.
+            if (Input.GetKey(KeyCode.LeftShift) && stats.inTown)
             {
                 isRunning = true;
             }
-            if (Input.GetKeyUp(KeyCode.LeftShift))
+            if (Input.GetKeyUp(KeyCode.LeftShift) && stats.inTown)
             {
                 isRunning = false;
             }

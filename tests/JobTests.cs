@@ -19,6 +19,9 @@ public class JobTests : Play
 
         Run(2, KeyCode.D, KeyCode.LeftShift);
         Assert.Equal(1, Body.linearVelocity.x, 3);
+        Assert.False(animator.GetBool("isRunning"));
+        Run(1, KeyCode.D);
+        Assert.True(animator.GetBool("isRunning"));
 
         Run(2, KeyCode.W, KeyCode.A);
         Assert.Equal(-3 / System.MathF.Sqrt(2), Body.linearVelocity.x, 3);
@@ -209,6 +212,23 @@ public class JobTests : Play
         Assert.False(UI.Find("BossHealthBar").gameObject.activeSelf);
         Assert.Equal(300, Stats.exp);
         Assert.Equal(2, Stats.level);
+
+        // Another enemy dies even when woken with no boss bar showing, and leaves a showing bar alone.
+        GameObject bar = UI.Find("BossHealthBar").gameObject;
+        EnemyStats Enemy()
+        {
+            EnemyStats enemy = Object.Instantiate(Find("Boss"), new Vector3(8, 0), Quaternion.identity, Find("--- Enemies ---").transform).GetComponent<EnemyStats>();
+            enemy.isDead = false;
+            enemy.health = -3;
+            return enemy;
+        }
+        EnemyStats slime = Enemy();
+        Run(1);
+        Assert.Equal(0, slime.health);
+        bar.SetActive(true);
+        Enemy();
+        Run(1);
+        Assert.True(bar.activeSelf);
     }
 
     [Fact]
@@ -221,6 +241,8 @@ public class JobTests : Play
         Assert.Equal(0, Stats.currentHealth);
         Assert.False(Player.GetComponent<PlayerMovement>().enabled);
         Assert.False(Player.GetComponent<PlayerAttacks>().enabled);
+        Assert.False(Player.transform.Find("Hitbox").GetComponent<BoxCollider2D>().enabled);
+        Run(65);
         Assert.False(Player.transform.Find("Hitbox").GetComponent<BoxCollider2D>().enabled);
     }
 
