@@ -61,7 +61,7 @@ public class DialogueWindow : MonoBehaviour
         foreach(GameObject npc in npcs)
         {
             // Every NPC needs the child path OnInteraction/DialogueLines, or this lookup throws.
-            lines.AddRange(npc.transform.Find("OnInteraction").transform.Find("DialogueLines").GetComponents<DialogueLine>());
+            lines.AddRange(npc.transform.Find("OnInteraction").Find("DialogueLines").GetComponents<DialogueLine>());
         }
 
         // Line order comes from each line's index field, not from NPC order, so jump targets use
@@ -100,7 +100,7 @@ public class DialogueWindow : MonoBehaviour
     {
         if (index <= lines.Count)
         {
-            transform.Find("Field").transform.Find("Text").GetComponent<RectTransform>().sizeDelta = new Vector2(transform.Find("Field").transform.Find("Text").GetComponent<RectTransform>().sizeDelta.x, transform.Find("Field").transform.Find("Text").GetComponent<Text>().preferredHeight);
+            transform.Find("Field").Find("Text").GetComponent<RectTransform>().sizeDelta = new Vector2(transform.Find("Field").Find("Text").GetComponent<RectTransform>().sizeDelta.x, transform.Find("Field").Find("Text").GetComponent<Text>().preferredHeight);
             // participant indexes npcs; the window sits 0.5 units above that NPC.
             transform.GetComponent<RectTransform>().position = new Vector2(npcs[participant].transform.position.x, npcs[participant].transform.position.y + 0.5f);
             // The pointer is placed from half of the field's height, so it moves with the text
