@@ -16,7 +16,7 @@ public class DamageDealtNumber : MonoBehaviour
         StartCoroutine(FadeAway());
         // Gives a small random sideways drift of up to 0.1 units per second, so stacked numbers
         // spread apart.
-        angle = Random.Range(-1f / 10, 1f / 10);
+        angle = Random.Range(-0.1f, 0.1f);
     }
     private void Update()
     {
